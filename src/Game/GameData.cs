@@ -31,8 +31,8 @@ namespace Game
         #region Data from Save
 
         /// <summary>
-        /// Picks the section that holds the last level which is unlocked but not passed. If there
-        /// is none, currentIndex ends at -1 and the indexer throws.
+        /// Picks the section that holds the last level which is unlocked but not passed, or the
+        /// first section when there is none.
         /// </summary>
         public int ShowPageIndex
         {
@@ -44,6 +44,7 @@ namespace Game
                     var level = LevelList[currentIndex];
                     if (!level.Lock && !level.Pass) break;
                 }
+                if (currentIndex < 0) return 0;
 
                 var resIndex = SectionList.Count - 1;
                 for (; resIndex >= 0; resIndex--)

@@ -121,19 +121,22 @@ namespace Game
             }
         }
 
-        /// <summary>
-        /// This output has no attach-count field and no attach values, so it does not match the
-        /// format GetMap reads.
-        /// </summary>
+        //输出 GetMap 读取的格式
         public string GetMapValue()
         {
             var mapString = string.Empty;
-            mapString += Width + "," + Height + ","+ (int)Edge;
+            var attachValueCount = AttachValue.GetLength(2);
+            mapString += Width + "," + Height + ","+ (int)Edge + "," + attachValueCount;
             for (var h = 0; h < Height; h++)
             {
                 for (var w = 0; w < Width; w++)
                 {
                     mapString += "," + Cells[w, h];
+                    if (AttachValue[w, h, 0] == null) continue;
+                    for (var k = 0; k < attachValueCount; k++)
+                    {
+                        mapString += "." + AttachValue[w, h, k];
+                    }
                 }
             }
             mapString = "\"" + mapString + "\"";

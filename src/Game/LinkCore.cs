@@ -262,9 +262,8 @@ namespace Game
                 for (int y = 0; y < items.GetLength(1); y++)
                 {
                     var item = items[x, y];
-                    // Every cell is read, so the array must not hold null; on a hex board the
-                    // missing last cell of each odd column would have to be filled.
-                    if (item.Status != CellStatus.Pass)
+                    // The missing last cell of each odd column of a hex board is null.
+                    if (item != null && item.Status != CellStatus.Pass)
                     {
                         result.Add(item);
                     }

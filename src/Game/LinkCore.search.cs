@@ -58,7 +58,7 @@ namespace Game
             {
                 var item = activeItemList[i];
                 item.PassCount = 0;
-                if (item.Type == CellType.Node || item.Type == CellType.Empty)
+                if (item.Type == CellType.Node || item.Type == CellType.Path)
                 {
                     // The target is one slot for each node or empty cell, plus one more for each
                     // bridge, because a bridge is walked twice.
@@ -78,8 +78,8 @@ namespace Game
                         var path = new List<CellItem>();
                         var startItem = v.Value[0];
                         // A colour that already has a prefix must not also get a fresh start path,
-                        // or the same colour would be searched twice.
-                        if (activeStartList.Contains(startItem)) activeStartList.Remove(startItem);
+                        // whichever of its nodes the prefix begins at.
+                        activeStartList.RemoveAll(item => item.ColorIndex == startItem.ColorIndex);
                         for (var i = 0; i < v.Value.Count; i++)
                         {
                             var item = v.Value[i];
@@ -190,9 +190,39 @@ namespace Game
 
         #region 生成地图
 
+        /// <summary>
+        /// Walks every cell column by column, down one column and up the next, then cuts that walk
+        /// into colors paths of at least three cells; the ends of each path are its two nodes. The
+        /// level number seeds the cuts.
+        /// </summary>
         public static LevelData CreateMap(int colors, int width, int height, EdgeType edge, int level)
         {
+            var walk = new List<int>();
+            for (var x = 0; x < width; x++)
+            {
+                var count = height - (edge == EdgeType.Hexagon ? x % 2 : 0);
+                for (var i = 0; i < count; i++)
+                {
+                    var y = x % 2 == 0 ? i : count - 1 - i;
+                    walk.Add(y * width + x);
+                }
+            }
+
+            var cells = new int[width * height];
+            var random = new System.Random(level);
+            var start = 0;
+            for (var color = 1; color <= colors; color++)
+            {
+                // 给后面的颜色各留三格
+                var rest = walk.Count - start - 3 * (colors - color);
+                var length = color == colors ? rest : random.Next(3, rest + 1);
+                cells[walk[start]] = color;
+                cells[walk[start + length - 1]] = color;
+                start += length;
+            }
+
             var data = new LevelData();
+            data.InitData(width + "," + height + "," + (int)edge + ",0," + string.Join(",", cells));
             return data;
         }
 
