@@ -38,4 +38,20 @@ public class LaunchTests
         Assert.Equal(2, Client.Ins.PlayCount);
         Assert.True(GameData.Ins.Chapters[0].LevelList[0].Pass);
     }
+
+    [Fact]
+    public void CoinChangesAreAnnouncedAndSettingsKept()
+    {
+        TestScene.Start();
+        var announced = -1;
+        Client.Ins.OnItemChange["Coin"] = value => announced = value;
+
+        Client.Ins.Coin = Client.Ins.Coin + 3;
+        Client.Ins.VolumeSE = 0.5f;
+        Client.Ins.UISwitchLight = 0;
+
+        Assert.Equal(GameData.Ins.InitCoin + 3, announced);
+        Assert.Equal(announced, (int)Client.Ins.Coin);
+        Assert.Equal((0.5f, 0), (Client.Ins.VolumeSE, Client.Ins.UISwitchLight));
+    }
 }
