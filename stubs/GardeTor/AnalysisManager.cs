@@ -7,6 +7,6 @@ namespace GardeTor.Analysis
     {
         public static AnalysisManager Instance { get; } = new AnalysisManager();
 
-        public void Event(string name, params object[] values) => Debug.Log("[Analysis] " + name + " " + string.Join(", ", values));
+        public void Event(string name, params object[] values) => Debug.Log(("[Analysis] " + name + " " + string.Join(", ", values)).TrimEnd());
     }
 }
