@@ -14,6 +14,11 @@ public static class Scene
     public static void Run()
     {
         Build();
+        RunFrames();
+    }
+
+    public static void RunFrames()
+    {
         while (EngineLoop.Step())
         {
         }

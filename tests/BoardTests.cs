@@ -140,11 +140,11 @@ public class BoardTests
         EngineLoop.Step();
         Assert.True(Image(board.Items[0, 0]).enabled);
         Assert.False(Image(node).enabled);
-        TestScene.RunFrames();
+        Scene.RunFrames();
         Assert.True(Image(node).enabled);
 
         board.PlayHideAnima();
-        TestScene.RunFrames();
+        Scene.RunFrames();
         Assert.All(board.ItemList.Cast<CellItem>(), item => Assert.Equal(item.Type != CellType.Node, Image(item).enabled));
         Assert.False(Image(board.Items[1, 1].BridgeItem).enabled);
     }

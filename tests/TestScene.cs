@@ -20,19 +20,12 @@ public static class TestScene
         Scene.Run();
     }
 
-    public static void RunFrames()
-    {
-        while (EngineLoop.Step())
-        {
-        }
-    }
-
     /// <summary>Plays a level as a caller does: sets it on the game mode and builds the board.</summary>
     public static Chessboard Play(LevelData level)
     {
         GameModeBase.Ins.Level = level;
         Chessboard.Ins.Init(level);
-        RunFrames();
+        Scene.RunFrames();
         return Chessboard.Ins;
     }
 
