@@ -170,6 +170,11 @@ namespace Game
             for (int i = 0; i < items.Count; i++)
             {
                 CellItem item = items[i];
+                // As in RemovePath, plain path cells lose the colour; node cells keep it.
+                if (item.Type == CellType.Path)
+                {
+                    item.SetColor(-1);
+                }
                 item.SetStatus(CellStatus.Normal);
                 item.SetPassVisable(false);
             }

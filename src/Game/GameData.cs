@@ -92,15 +92,13 @@ namespace Game
             LevelList = new List<LevelData>();
             SectionList = new List<List<LevelData>>();
             var chapterIndex = 0;
-            // Each map asset is one section and SectionDesc is read at the same index, so it needs
-            // at least as many entries as Maps.
+            // SectionDesc is read at each map asset's index, so it needs at least as many entries as
+            // Maps; maps with the same description make one section.
             for (var mapIndex = 0; mapIndex < Maps.Count; mapIndex++)
             {
                 var mapText = Maps[mapIndex].text;
                 var desc = SectionDesc[mapIndex];
                 var textArray = mapText.Split('\n');
-                // Maps with the same description are merged into one list, which is then added to
-                // SectionList once for each such map.
                 var levelArray = SectionDic.GetOrAdd(desc, new List<LevelData>());
                 for (var levelIndex = 0; levelIndex < textArray.Length; levelIndex++)
                 {
@@ -110,7 +108,7 @@ namespace Game
                     // ChapterIndex runs on across every section of the chapter.
                     if (string.IsNullOrEmpty(text)) continue;
                     data.ChapterIndex = chapterIndex++;
-                    data.SectionIndex = levelIndex;
+                    data.SectionIndex = levelArray.Count;
                     data.Desc = desc;
                     data.Chapter = this;
                     data.Mode = Mode;
@@ -118,7 +116,7 @@ namespace Game
                     levelArray.Add(data);
                     LevelList.Add(data);
                 }
-                SectionList.Add(levelArray);
+                if (!SectionList.Contains(levelArray)) SectionList.Add(levelArray);
             }
         }
 

@@ -178,10 +178,9 @@ namespace GameClient
             for (int i = 0; i < GameData.Ins.Chapters.Count; i++)
             {
                 ChapterData chapter = GameData.Ins.Chapters[i];
-                for (int j = 0; j < chapter.SectionList.Count; j++)
+                for (int j = 0; j < chapter.Maps.Count; j++)
                 {
-                    // SectionDesc is indexed by SectionList's position, so it must have at least
-                    // as many entries as SectionList.
+                    // SectionDesc has an entry for each map; maps that share one share its keys.
                     string desc = chapter.SectionDesc[j];
                     for (int s = 0; s < timeFlags.Length; s++)
                     {
