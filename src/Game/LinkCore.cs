@@ -25,10 +25,10 @@ namespace Game
             {
                 for (int j = 0; j < walllist2.Count; j++)
                 {
-                    int count1 = walllist1[i];
-                    int count2 = walllist2[j];
+                    int wall1 = walllist1[i];
+                    int wall2 = walllist2[j];
 
-                    if (count1 == count2) return true;
+                    if (wall1 == wall2) return true;
                 }
             }
             return false;
@@ -89,13 +89,13 @@ namespace Game
             }
             else if (item1.Edge == EdgeType.Hexagon)
             {
-                var ts = Mathf.Abs(item1.X - item2.X);
-                var tz = Mathf.Abs(item1.Y - item2.Y);
-                if (ts == 0) return tz == 1;
+                var dx = Mathf.Abs(item1.X - item2.X);
+                var dy = Mathf.Abs(item1.Y - item2.Y);
+                if (dx == 0) return dy == 1;
                 // For one column apart, the same row always touches; otherwise an even column
                 // reaches row Y-1 of the next column and an odd column reaches row Y+1. For
                 // example (2,3) touches (3,2) but not (3,4).
-                if (ts == 1)
+                if (dx == 1)
                 {
                     if (item1.Y == item2.Y) return true;
                     
@@ -297,13 +297,13 @@ namespace Game
         public static List<CellItem> GetStartList(List<CellItem> items)
         {
             var result = new List<CellItem>();
-            var map = new List<int>();
+            var colors = new List<int>();
             for (int i = 0; i < items.Count; i++)
             {
                 var item = items[i];
-                if (item.Type == CellType.Node && !map.Contains(item.ColorIndex))
+                if (item.Type == CellType.Node && !colors.Contains(item.ColorIndex))
                 {
-                    map.Add(item.ColorIndex);
+                    colors.Add(item.ColorIndex);
                     result.Add(item);
                 }
             }

@@ -47,9 +47,9 @@ namespace Game
         public static Dictionary<int, List<CellItem>> SearchResult(CellItem[,] items, Dictionary<int, List<CellItem>> tempResult)
         {
             var activeItemList = GetActiveItemList(items);
-            var nonPassedItems = new List<CellItem>();
+            var closeList = new List<CellItem>();
             var activeStartList = GetStartList(activeItemList);
-            var adaptiveList = new List<List<CellItem>>();
+            var pathList = new List<List<CellItem>>();
             var needCompleteCount = 0;
             SearchSuccess = false;
             SearchCount = 0;
@@ -85,9 +85,9 @@ namespace Game
                             var item = v.Value[i];
                             item.PassCount++;
                             path.Add(item);
-                            nonPassedItems.Add(item);
+                            closeList.Add(item);
                         }
-                        adaptiveList.Add(path);
+                        pathList.Add(path);
                     }
                 }
             }
@@ -97,18 +97,18 @@ namespace Game
                 var startItem = activeStartList[i];
                 startItem.PassCount++;
                 path.Add(startItem);
-                adaptiveList.Add(path);
-                nonPassedItems.Add(startItem);
+                pathList.Add(path);
+                closeList.Add(startItem);
             }
 
-            SearchPathList(adaptiveList, 0, nonPassedItems, needCompleteCount);
+            SearchPathList(pathList, 0, closeList, needCompleteCount);
 
             if (SearchSuccess)
             {
                 var result = new Dictionary<int, List<CellItem>>();
-                for (var i = 0; i < adaptiveList.Count; i++)
+                for (var i = 0; i < pathList.Count; i++)
                 {
-                    var l = adaptiveList[i];
+                    var l = pathList[i];
                     // Keys come from the start cell's colour, so two paths of one colour would
                     // throw on Add.
                     result.Add(l[0].ColorIndex, l);
