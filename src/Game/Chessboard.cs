@@ -510,7 +510,7 @@ namespace Game
                     // leave itemRef null for a non-border cell, which then fails.
                     if (itemP.IsCross)
                     {
-                        int attachValue = level.Cells[x, y];
+                        int cellValue = level.Cells[x, y];
                         {
                             //--------------克隆镜像Grid
                             GameObject grid = ItemPool.Spawn(Resources.Load(GridPrefabName + (int)Edge) as GameObject);
@@ -521,7 +521,7 @@ namespace Game
                             RectTransform rect = grid.gameObject.GetOrAddComponent<RectTransform>();
                             rect.SetSize(ItemSize, ItemSize);
 
-                            if (attachValue == -1)
+                            if (cellValue == -1)
                             {
                                 grid.transform.GetComponentInChildren<Image>().color = new Color(0, 0, 0, 0);
                             }

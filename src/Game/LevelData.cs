@@ -150,10 +150,9 @@ namespace Game
         public LevelData NextLevel()
         {
             var chapter = Chapter;
-            var levelName = Desc;
             var sectionIndex = SectionIndex;
-            var sectionList = chapter.SectionDic[levelName];
-            var chapterName = chapter.SectionList.IndexOf(sectionList);
+            var sectionList = chapter.SectionDic[Desc];
+            var sectionListIndex = chapter.SectionList.IndexOf(sectionList);
             var chapterIndex = MonoSingleton<GameData>.Ins.Chapters.IndexOf(chapter);
             LevelData nextLevel = null;
             if (sectionIndex < sectionList.Count - 1)
@@ -161,10 +160,10 @@ namespace Game
                 sectionIndex++;
                 nextLevel = sectionList[sectionIndex];
             }
-            else if (chapterName < chapter.SectionList.Count - 1)
+            else if (sectionListIndex < chapter.SectionList.Count - 1)
             {
-                chapterName++;
-                sectionList = chapter.SectionList[chapterName];
+                sectionListIndex++;
+                sectionList = chapter.SectionList[sectionListIndex];
                 nextLevel = sectionList[0];
             }
             else if (chapterIndex < MonoSingleton<GameData>.Ins.Chapters.Count - 1)
@@ -183,10 +182,9 @@ namespace Game
         public LevelData PreviewLevel()
         {
             var chapter = Chapter;
-            var levelName = Desc;
             var sectionIndex = SectionIndex;
-            var sectionList = chapter.SectionDic[levelName];
-            var chapterName = chapter.SectionList.IndexOf(sectionList);
+            var sectionList = chapter.SectionDic[Desc];
+            var sectionListIndex = chapter.SectionList.IndexOf(sectionList);
             var chapterIndex = MonoSingleton<GameData>.Ins.Chapters.IndexOf(chapter);
             LevelData preLevel = null;
             if (sectionIndex > 0)
@@ -194,10 +192,10 @@ namespace Game
                 sectionIndex--;
                 preLevel = sectionList[sectionIndex];
             }
-            else if (chapterName > 0)
+            else if (sectionListIndex > 0)
             {
-                chapterName--;
-                sectionList = chapter.SectionList[chapterName];
+                sectionListIndex--;
+                sectionList = chapter.SectionList[sectionListIndex];
                 preLevel = sectionList[sectionList.Count - 1];
             }
             else if (chapterIndex > 0)
