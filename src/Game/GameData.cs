@@ -122,8 +122,7 @@ namespace Game
 
         public ChapterData NextChapterl()
         {
-            var chapter = this;
-            var chapterIndex = MonoSingleton<GameData>.Ins.Chapters.IndexOf(chapter);
+            var chapterIndex = MonoSingleton<GameData>.Ins.Chapters.IndexOf(this);
             ChapterData nextChapter = null;
             if (chapterIndex < MonoSingleton<GameData>.Ins.Chapters.Count - 1)
             {
@@ -135,8 +134,7 @@ namespace Game
 
         public ChapterData PreviewChapter()
         {
-            var chapter = this;
-            var chapterIndex = MonoSingleton<GameData>.Ins.Chapters.IndexOf(chapter);
+            var chapterIndex = MonoSingleton<GameData>.Ins.Chapters.IndexOf(this);
             ChapterData preChapter = null;
             if (chapterIndex > 0)
             {
@@ -156,8 +154,7 @@ namespace Game
 
                 if (UnlockType == ChapterUnlockType.UnlockWithCoin)
                 {
-                    var result = SaveData.Get(Key + ".Lock", true);
-                    return result;
+                    return SaveData.Get(Key + ".Lock", true);
                 }
 
                 return false;
@@ -250,8 +247,7 @@ namespace Game
 
             var resultArray = results[level.Key].AsArray();
             var resultStrs = resultArray.ToArray(jToken => { return jToken.AsString(); });
-            var result = resultStrs.ToList();
-            return result;
+            return resultStrs.ToList();
         }
 
     }

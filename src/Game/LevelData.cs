@@ -216,8 +216,7 @@ namespace Game
         {
             get
             {
-                var result = SaveData.Get(Key + ".Lock", true);
-                return result;
+                return SaveData.Get(Key + ".Lock", true);
             }
             private set { SaveData.Set(Key + ".Lock", value); }
         }
@@ -232,8 +231,7 @@ namespace Game
         {
             get
             {
-                var result = SaveData.Get(Key + ".BestPlay", false);
-                return result;
+                return SaveData.Get(Key + ".BestPlay", false);
             }
             set { SaveData.Set(Key + ".BestPlay", value); }
         }
@@ -243,8 +241,7 @@ namespace Game
         {
             get
             {
-                 var result = SaveData.Get(Key + ".BestMoveCount", int.MaxValue);
-                return result;
+                return SaveData.Get(Key + ".BestMoveCount", int.MaxValue);
             }
             set
             {
@@ -264,8 +261,7 @@ namespace Game
         {
             get
             {
-                var result = SaveData.Get(Key + ".Pass", false);
-                return result;
+                return SaveData.Get(Key + ".Pass", false);
             }
             set { SaveData.Set(Key + ".Pass", value); }
         }
